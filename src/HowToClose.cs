@@ -1,0 +1,15 @@
+using System;
+
+namespace zxFortunes
+{
+	/// <summary>
+	/// What the Close button does while quotes are shown periodically. Stored in the .cfg as an int.
+	/// </summary>
+	public enum HowToClose
+	{
+		CloseToQuit,
+		CloseToMinimize,
+		CloseToIconbox,
+		CloseToProgramTask
+	}
+}
