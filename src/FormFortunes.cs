@@ -334,7 +334,6 @@ namespace zxFortunes
 					e.Cancel = false;
 					return;
 				}
-				e.Cancel = true;
 			}
 		}
 		private void ckbOnEachSession_CheckedChanged(object sender, System.EventArgs e)
@@ -790,12 +789,12 @@ namespace zxFortunes
 			if(strBuilder[strBuilder.Length-2]!='\r' && strBuilder[strBuilder.Length-2]!='\n')
 				strBuilder[strBuilder.Length-1]  = ' ';
 
+			this.richTextBox.Text = strBuilder.ToString();
 			// The window or popup is shown for manual requests, and for ticks unless only the
 			// signature is wanted.
 			if(!bInTimer || bInTimer &&!this.ckbOnlyEmail.Checked)
 			{
 				// SHOW THE FORTUNE TO THE USER
-				this.richTextBox.Text = strBuilder.ToString();
 				if(bInTimer && m_bShowAsTooltip)
 				{
 					FormTooltip ttip = new FormTooltip();
@@ -815,8 +814,7 @@ namespace zxFortunes
 					this.Visible = true;
 				}
 			}
-			// The signatures are written from richTextBox.Text, so in signature-only mode they get
-			// the previous quote, not this one.
+			// The signatures are written from richTextBox.Text, which holds the quote just drawn.
 			ProcessEmailSign();
 			// Each draw restarts the timer, so a manual draw also pushes back the next automatic
 			// one.

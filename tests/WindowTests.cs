@@ -38,6 +38,36 @@ namespace zxFortunes.Tests
 		}
 
 		[Fact]
+		public void SignatureOnlyTicksWriteTheQuoteEachTickDraws()
+		{
+			string sign = Path.Combine(Dir, "sign.txt");
+			FormFortunes form = StartWithTimer(HowToClose.CloseToIconbox, false);
+			Configure(form, config => config.SetEmailFile(sign));
+			Check(form, "ckbEmailSign", true);
+			Check(form, "ckbOnlyEmail", true);
+			Click(form, "btnClose");
+			System.Collections.Generic.HashSet<string> signatures = new System.Collections.Generic.HashSet<string>();
+			for(int i = 0; i < 2; i++)
+			{
+				Call(form, "timer_Tick", null, EventArgs.Empty);
+				Assert.True(signatures.Add(File.ReadAllText(sign)));
+			}
+			Assert.False(form.Visible);
+		}
+
+		[Fact]
+		public void CloseQuitsOrMinimizesWithTheTimerOn()
+		{
+			FormFortunes form = StartWithTimer(HowToClose.CloseToQuit, false);
+			Click(form, "btnClose");
+			Assert.True(form.IsDisposed);
+			form = StartWithTimer(HowToClose.CloseToMinimize, false);
+			// Without a window manager under Xvfb the window can't be seen minimized; it stays open.
+			Click(form, "btnClose");
+			Assert.True(form.Visible && !form.IsDisposed);
+		}
+
+		[Fact]
 		public void CloseToIconboxHidesTheWindowUntilTheIconIsClicked()
 		{
 			FormFortunes form = StartWithTimer(HowToClose.CloseToIconbox, false);
