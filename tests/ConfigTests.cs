@@ -31,7 +31,8 @@ namespace zxFortunes.Tests
 			list.SelectedIndex = 0;
 			Click(config, "btnDown");
 			Assert.Equal(new[] { "c", "a", "b" }, FileList(config, out mix, out copy, out delete));
-			Click(config, "btnDelete");
+			// Delete from the list's context menu.
+			list.ContextMenu.MenuItems[1].PerformClick();
 			Assert.Equal(new[] { "c", "b" }, FileList(config, out mix, out copy, out delete));
 
 			Check(config, "ckbCopy", true);

@@ -100,12 +100,13 @@ namespace zxFortunes.Tests
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				foreach(Form f in Application.OpenForms)
+				// The newest form first: a dialog opens after the form that opens it.
+				for(int i = Application.OpenForms.Count - 1; i >= 0; i--)
 				{
-					if(f is T)
+					if(Application.OpenForms[i] is T)
 					{
 						timer.Dispose();
-						answer((T)f);
+						answer((T)Application.OpenForms[i]);
 						return;
 					}
 				}

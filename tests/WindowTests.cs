@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -46,7 +47,7 @@ namespace zxFortunes.Tests
 			Check(form, "ckbEmailSign", true);
 			Check(form, "ckbOnlyEmail", true);
 			Click(form, "btnClose");
-			System.Collections.Generic.HashSet<string> signatures = new System.Collections.Generic.HashSet<string>();
+			HashSet<string> signatures = new HashSet<string>();
 			for(int i = 0; i < 2; i++)
 			{
 				Call(form, "timer_Tick", null, EventArgs.Empty);
@@ -65,6 +66,13 @@ namespace zxFortunes.Tests
 			// Without a window manager under Xvfb the window can't be seen minimized; it stays open.
 			Click(form, "btnClose");
 			Assert.True(form.Visible && !form.IsDisposed);
+			// The window's own close box asks first.
+			foreach(DialogResult answer in new[] { DialogResult.No, DialogResult.Yes })
+			{
+				Answer<Form>(box => box.DialogResult = answer);
+				form.Close();
+				Assert.Equal(answer == DialogResult.Yes, form.IsDisposed);
+			}
 		}
 
 		[Fact]
