@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using zxFortunes;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 

@@ -23,13 +23,9 @@ namespace TaskScheduler
 			return File.Exists(file) ? new Task(file) : null;
 		}
 
-		public bool DeleteTask(string name)
+		public void DeleteTask(string name)
 		{
-			string file = FileOf(name);
-			if(!File.Exists(file))
-				return false;
-			File.Delete(file);
-			return true;
+			File.Delete(FileOf(name));
 		}
 
 		public Task CreateTask(string name)
