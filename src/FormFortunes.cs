@@ -596,19 +596,26 @@ namespace zxFortunes
 						if(System.IO.File.Exists(fileDestination))
 							System.IO.File.Delete(fileDestination);
 						System.IO.StreamWriter wfs = new System.IO.StreamWriter(fileDestination,false);
-						foreach(string fileSource in m_fortuneFiles)
+						try
 						{
-							// The destination was truncated above, so reading it as a source would
-							// add nothing.
-							if(fileSource == fileDestination)
-								continue;
-							System.IO.StreamReader rfs = new System.IO.StreamReader(fileSource);
-							wfs.Write(rfs.ReadToEnd());
-							rfs.Close();
-							if(m_bDeleteOnMix)
-								System.IO.File.Delete(fileSource);
+							foreach(string fileSource in m_fortuneFiles)
+							{
+								// The destination was truncated above, so reading it as a source would
+								// add nothing.
+								if(fileSource == fileDestination)
+									continue;
+								System.IO.StreamReader rfs = new System.IO.StreamReader(fileSource);
+								wfs.Write(rfs.ReadToEnd());
+								rfs.Close();
+								if(m_bDeleteOnMix)
+									System.IO.File.Delete(fileSource);
+							}
 						}
-						wfs.Close();
+						finally
+						{
+							// What was mixed before a file that can't be read is still written out.
+							wfs.Close();
+						}
 						// MAINTAIN THE CONFIGURATION UPDATED
 						m_fortuneFiles		= new string[1];
 						m_fortuneFiles[0]	= fileDestination;
@@ -639,36 +646,42 @@ namespace zxFortunes
 				// BINARY SUPPORT
 				System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs,System.Text.Encoding.ASCII);
 				m_numFortunes = 0;
-				// FOR EACH FORTUNE FILE
-				for(int i=0;i<m_numFortuneFiles;i++)
+				try
 				{
-					// PREPARE TO READ THE FORTUNE FILE
-					System.IO.FileStream ffs = new System.IO.FileStream(m_fortuneFiles[i],System.IO.FileMode.Open);
-					// INITIALIZE THE OFFSET AND WRITE THE FILE INDEX
-					int offset = 0;
-					bw.Write(i);
-					bw.Write(offset);
-					// FOR EACH CHARACTER OF THE FILE, READ IT AND CHECK IF IS A '%' (INDICATES NEW FORTUNE)
-					for(;offset<ffs.Length;offset++)
+					// FOR EACH FORTUNE FILE
+					for(int i=0;i<m_numFortuneFiles;i++)
 					{
-						// Scanning is byte-wise, so the offsets are byte positions. Multi-byte
-						// text still splits correctly only because '%' is a single byte.
-						int idx = ffs.ReadByte();
-						char c = (char) idx;
-						if(c=='%')
+						// PREPARE TO READ THE FORTUNE FILE
+						System.IO.FileStream ffs = new System.IO.FileStream(m_fortuneFiles[i],System.IO.FileMode.Open);
+						// INITIALIZE THE OFFSET AND WRITE THE FILE INDEX
+						int offset = 0;
+						bw.Write(i);
+						bw.Write(offset);
+						// FOR EACH CHARACTER OF THE FILE, READ IT AND CHECK IF IS A '%' (INDICATES NEW FORTUNE)
+						for(;offset<ffs.Length;offset++)
 						{
-							// IF IS A FORTUNE, APPEND THE CORRESPONDING INDEXES AND INCREASE THE CONTADOR
-							bw.Write(i);
-							bw.Write(offset);
-							m_numFortunes++;
+							// Scanning is byte-wise, so the offsets are byte positions. Multi-byte
+							// text still splits correctly only because '%' is a single byte.
+							int idx = ffs.ReadByte();
+							char c = (char) idx;
+							if(c=='%')
+							{
+								// IF IS A FORTUNE, APPEND THE CORRESPONDING INDEXES AND INCREASE THE CONTADOR
+								bw.Write(i);
+								bw.Write(offset);
+								m_numFortunes++;
+							}
 						}
+						// FINISH TO READ A FORTUNE FILE
+						ffs.Close();
 					}
-					// FINISH TO READ A FORTUNE FILE
-					ffs.Close();
 				}
-				// FINISH TO WRITE INDEXES
-				bw.Close();
-				fs.Close();
+				finally
+				{
+					// FINISH TO WRITE INDEXES
+					bw.Close();
+					fs.Close();
+				}
 				// IF THE USER WANTS NO SHOW THE SAME FORTUNE MORE THAN ONCE, PERFORMS NECESARY INITS
 				if(m_bOnlyOneFortune)
 					OnlyOneFortuneInit(path);
@@ -753,8 +766,8 @@ namespace zxFortunes
 				// written.
 				c = (char) fsi.ReadByte();
 				// ONLY ASCII
-				if(cLast=='\n' && c!='\r')
-					strBuilder[strBuilder.Length-2] = '\r';
+				if(c=='\n' && cLast!='\r')
+					strBuilder.Append('\r');
 				// APPEND THE CHARACTER
 				if(m_emailEncoding==System.Text.Encoding.ASCII)
 				{

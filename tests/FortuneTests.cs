@@ -46,6 +46,18 @@ namespace zxFortunes.Tests
 			Assert.Equal(both, File.ReadAllText(Path.Combine(Files, "fortunes.fff")));
 			Assert.Equal(new[] { 0, 0, 0, 0, 0, 20, 0, 40, 0, 43, 0, 62 }, Index());
 			Assert.False(File.Exists(a) || File.Exists(b));
+
+			// A missing file stops the rebuild: what was mixed before it is kept, and the index is
+			// left closed, so the next rebuild without that file goes through.
+			string c = Fortunes("c.txt", "Gamma quote one"), cText = File.ReadAllText(c), missing = Path.Combine(Dir, "missing.txt");
+			File.Delete(Cfg);
+			form = Start();
+			Assert.Throws<FileNotFoundException>(() => Configure(form, config => config.SetFortuneFiles(new[] { c, missing }, true, true, true)));
+			Assert.Equal(cText, File.ReadAllText(Path.Combine(Files, "fortunes.fff")));
+			File.WriteAllText(c, cText);
+			Assert.Throws<FileNotFoundException>(() => Configure(form, config => Check(config, "ckbCopy", false)));
+			Configure(form, config => Find<System.Windows.Forms.ListBox>(config, "lbFiles").Items.Remove(missing));
+			Assert.Equal(new[] { 0, 0, 0, 0, 0, 20 }, Index());
 		}
 
 		[Fact]
@@ -58,6 +70,11 @@ namespace zxFortunes.Tests
 			Click(form, "btnGetFortune");
 			Assert.Contains(Normal(Quote(form)), Array.ConvertAll(Quotes, Normal));
 			Assert.True(form.Visible);
+
+			// Plain LF line ends, even after blank lines, come out whole as CR LF.
+			File.WriteAllText(file, "%\n\n\nFirst line here\nsecond line\n%\n");
+			Configure(form, config => { });
+			Assert.Equal("First line here\r\nsecond line\r\n", Quote(form).TrimStart());
 		}
 
 		[Fact]
