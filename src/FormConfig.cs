@@ -68,8 +68,7 @@ namespace zxFortunes
 			//
 			// Change control flat mode 4 WinXP platfom if config in app manifest file
 			//
-			if(Environment.OSVersion.Version.Major > 4
-				& Environment.OSVersion.Version.Minor > 0
+			if(Environment.OSVersion.Version >= new Version(5, 1)
 				& File.Exists(Application.ExecutablePath + ".manifest"))
 			{
 				// The BaseType check matches only direct subclasses of ButtonBase, such as Button,
@@ -717,7 +716,7 @@ namespace zxFortunes
 			// The two options are chained: Mix is usable only with Copy, and Delete only with Copy
 			// and Mix.
 			ckbMix.Enabled = ckbCopy.Checked;
-			ckbDelete.Enabled = ckbMix.Enabled;
+			ckbDelete.Enabled = ckbMix.Checked & ckbMix.Enabled;
 		}
 
 		private void ckbMix_CheckedChanged(object sender, System.EventArgs e)

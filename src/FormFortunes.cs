@@ -70,8 +70,7 @@ namespace zxFortunes
 			//
 			InitializeComponent();
 			//
-			if(System.Environment.OSVersion.Version.Major>4 && 
-				 System.Environment.OSVersion.Version.Minor>0 &&
+			if(System.Environment.OSVersion.Version>=new System.Version(5,1) &&
 				 System.IO.File.Exists(Application.ExecutablePath+".manifest"))
 			{
 				for(int i=0;i<this.Controls.Count;i++)
@@ -267,7 +266,7 @@ namespace zxFortunes
 				// Signature-only run: nothing is shown, the signature is refreshed and the process
 				// ends without a message loop.
 				fortunes.Visible = false;
-				fortunes.GetOneFortune(false);
+				fortunes.GetOneFortune(true);
 				fortunes.Dispose();
 			}
 			else
@@ -435,6 +434,13 @@ namespace zxFortunes
 							this.m_emailEncoding = System.Text.Encoding.Unicode;
 							break;
 					}
+					// The file options come last, so a file saved without them still loads.
+					if(fs.Position<fs.Length)
+					{
+						this.m_bCopyToFortuneDirectory = br.ReadBoolean();
+						this.m_bMixInOneFile = br.ReadBoolean();
+						this.m_bDeleteOnMix = br.ReadBoolean();
+					}
 
 					br.Close();
 					fs.Close();
@@ -515,6 +521,9 @@ namespace zxFortunes
 			else
 				idx = 1;
 			bw.Write(idx);
+			bw.Write(this.m_bCopyToFortuneDirectory);
+			bw.Write(this.m_bMixInOneFile);
+			bw.Write(this.m_bDeleteOnMix);
 
 			bw.Close();
 			fs.Close();
@@ -1043,7 +1052,8 @@ namespace zxFortunes
 		#region Auxiliar Methods Implementations
 		/// <summary>
 		/// Replaces any task of the same name with a daily task running "taskMode" under the
-		/// entered account, starting now and repeating every m_eachMinutes.
+		/// entered account, starting now and repeating every m_eachMinutes days, the unit that the
+		/// settings dialog shows for this close style.
 		/// </summary>
 		private void ProgramTask()
 		{
