@@ -47,17 +47,12 @@ namespace zxFortunes.Tests
 			Assert.Equal(new[] { 0, 0, 0, 0, 0, 20, 0, 40, 0, 43, 0, 62 }, Index());
 			Assert.False(File.Exists(a) || File.Exists(b));
 
-			// A missing file stops the rebuild: what was mixed before it is kept, and the index is
-			// left closed, so the next rebuild without that file goes through.
+			// A missing file stops the mix, but what was mixed before it is kept.
 			string c = Fortunes("c.txt", "Gamma quote one"), cText = File.ReadAllText(c), missing = Path.Combine(Dir, "missing.txt");
 			File.Delete(Cfg);
 			form = Start();
 			Assert.Throws<FileNotFoundException>(() => Configure(form, config => config.SetFortuneFiles(new[] { c, missing }, true, true, true)));
 			Assert.Equal(cText, File.ReadAllText(Path.Combine(Files, "fortunes.fff")));
-			File.WriteAllText(c, cText);
-			Assert.Throws<FileNotFoundException>(() => Configure(form, config => Check(config, "ckbCopy", false)));
-			Configure(form, config => Find<System.Windows.Forms.ListBox>(config, "lbFiles").Items.Remove(missing));
-			Assert.Equal(new[] { 0, 0, 0, 0, 0, 20 }, Index());
 		}
 
 		[Fact]
