@@ -708,18 +708,18 @@ namespace zxFortunes
 			if(m_numFortunes==0)
 				return;
 
-			int iSel, file1, file2;
+			int iSel, nextFile, nextOffset;
 			// CALCULATE A RANDOM FORTUNE
 			int iFortune = m_random.Next(0,m_numFortunes+1);
 			// IF ONLY SHOW ONE TIME EACH FORTUNE, VALIDATE IS THE SELECTED FORTUNE IS VALID
 			if(m_bOnlyOneFortune)
 				iFortune = OnlyOneFortuneGetNextUnread(iFortune);
 			// PREPARE TO READ THE SELECTED FORTUNE	
-			int dim = 2*iFortune*Marshal.SizeOf(fileIndex); // 2 : Number of postion each fortune [fileIndex][posInFile] 
+			int indexPosition = 2*iFortune*Marshal.SizeOf(fileIndex); // 2 : Number of postion each fortune [fileIndex][posInFile] 
 			string fileIndexPath = System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\files\\fortunes.idx";
 			System.IO.FileStream fsi = new System.IO.FileStream(fileIndexPath,System.IO.FileMode.Open);
 			System.IO.BinaryReader bri = new System.IO.BinaryReader(fsi);
-			bri.BaseStream.Position = dim;
+			bri.BaseStream.Position = indexPosition;
 			fileIndex  = bri.ReadInt32();
 			iSel	   = bri.ReadInt32();
 			// The following entry gives the end of this quote. The last entry has none, so the
@@ -727,20 +727,20 @@ namespace zxFortunes
 			if(iFortune<m_numFortunes)
 			{
 				// NOT LAST
-				file1  = bri.ReadInt32();
-				file2  = bri.ReadInt32();
+				nextFile = bri.ReadInt32();
+				nextOffset = bri.ReadInt32();
 			}
 			else
 			{
 				// IS LAST
-				file1 = fileIndex;
-				file2 = -1;
+				nextFile = fileIndex;
+				nextOffset = -1;
 			}
 			// A following entry in another file means this quote also runs to the end of its own
 			// file.
-			if(fileIndex!=file1)
+			if(fileIndex!=nextFile)
 				// END OF THE FORTUNE
-				file2 = -1;
+				nextOffset = -1;
 			bri.Close();
 			fsi.Close();
 			// ESTIMATE WHERE THE FORTUNE BEGIN IN THE FILE READED
@@ -749,13 +749,13 @@ namespace zxFortunes
 			fsi = new System.IO.FileStream(m_fortuneFiles[fileIndex],System.IO.FileMode.Open);
 			fsi.Position = iSel;
 			// COUNT THE CHARACTER OF THE SELECTED FORTUNE
-			int fileCounter;
-			if(file2==-1)
-				fileCounter = (int)fsi.Length-iSel;
+			int charCount;
+			if(nextOffset==-1)
+				charCount = (int)fsi.Length-iSel;
 			else
-				fileCounter = file2-iSel-1; // THE -1 DELETE TE END OF LINE OF THE LAST FORTUNE
+				charCount = nextOffset-iSel-1; // THE -1 DELETE TE END OF LINE OF THE LAST FORTUNE
 			// IF THE FILE CAN'T CONTAIN A FORTUNE
-			if(fileCounter<10)
+			if(charCount<10)
 			{
 				fsi.Close();
 				GetOneFortune(bInTimer);
@@ -763,13 +763,13 @@ namespace zxFortunes
 			}
 			// ALLOCATE TEMPORARY STORAGE TO CHARACTERS
 			char c, cLast=' ';
-			StringBuilder strBuilder = new StringBuilder(fileCounter+10);
+			StringBuilder strBuilder = new StringBuilder(charCount+10);
 			// THE FIRST CHAR IS OFTEN A '\n', SO, IS IGNORED IF IS THIS
 			c = (char) fsi.ReadByte();
 			if(c!='\n')
 				strBuilder.Append(c);
 			// READ THE REST OF FORTUNE FILE
-			while(fileCounter-->0)
+			while(charCount-->0)
 			{
 				// Bytes are taken as chars one to one, so only single-byte text comes out as
 				// written.
@@ -903,7 +903,7 @@ namespace zxFortunes
 				}
 			}
 
-			string emplVace=null;
+			string signaturesFile=null;
 			// IF FINALY EXISTS, DETERMINE WHERE THE EMAIL ACCOUNTS ARE
 			if(System.IO.File.Exists(configFile))
 			{
@@ -914,19 +914,19 @@ namespace zxFortunes
 				{
 					if(!line.StartsWith("EmplacementData"))
 						continue;
-					emplVace = line.Substring(line.LastIndexOf('=') + 1) + "\\Config\\Signatures.arn";
+					signaturesFile = line.Substring(line.LastIndexOf('=') + 1) + "\\Config\\Signatures.arn";
 				}
 				readOn.Close();
 			}
 			// IF FOUND, WRITE THE SIGNATURE FILE
-			if(System.IO.File.Exists(emplVace))
+			if(System.IO.File.Exists(signaturesFile))
 			{
 				// Code page 1252 gives one byte per character, which ConvertToMesNewsFormat then
 				// writes one char per byte.
 				System.Text.Encoding etext = System.Text.Encoding.GetEncoding(1252);
 
 				byte[] tbytes;
-				System.IO.StreamWriter writeOn = new System.IO.StreamWriter(emplVace,false,etext);
+				System.IO.StreamWriter writeOn = new System.IO.StreamWriter(signaturesFile,false,etext);
 				if(m_headerEmail != null && m_headerEmail != "")
 				{
 					tbytes = new byte[m_headerEmail.Length];
@@ -1134,30 +1134,30 @@ namespace zxFortunes
 				iFortune = 0;
 			// iFortune stays fixed as the starting point, so the scan can tell when it has come
 			// full circle.
-			int iType = iFortune;
+			int iNext = iFortune;
 			// OPEN THE RANGE
 			System.IO.FileStream fs = new System.IO.FileStream(fileSwd,System.IO.FileMode.Open);
 			System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
 			// GO TO THE CHOOSEN ITEM
-			fs.Seek(iType,System.IO.SeekOrigin.Begin);
+			fs.Seek(iNext,System.IO.SeekOrigin.Begin);
 			// LOOK FOR THE FIRST NOT-USED VALUE
 			bool used;
 			// SEARCH THE NEXT FORTUNE NOT-READ
 			while(used = br.ReadBoolean())
 			{
 				// BECAUE IS A QUEUE, INDEX IS INCREMENTED *IN CIRCULAR MODE*
-				iType++;
+				iNext++;
 				// CHECK
-				if(iType>=m_numFortunes)
+				if(iNext>=m_numFortunes)
 				{
-					iType = 0;
+					iNext = 0;
 					// The stream is moved back together with the index, so the next ReadBoolean
 					// reads quote 0.
 					fs.Seek(0,System.IO.SeekOrigin.Begin);
 				}
 				// Every quote is read. The status file is reset and the starting quote is returned
 				// as it stands, without being marked read.
-				if(iType==iFortune)
+				if(iNext==iFortune)
 				{
 					// BECAUSE IS IN CIRCULAR MODE: IF THE ITEM IS THE SAME, HAVE TO BROCK TO NOT LOOP INFINITE
 					br.Close();
@@ -1175,14 +1175,14 @@ namespace zxFortunes
 			// PREPARE FOR BINARY OPERATIONS
 			System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs);
 			// GO TO THE FOUND ITEM
-			bw.Seek(iType,System.IO.SeekOrigin.Begin);
+			bw.Seek(iNext,System.IO.SeekOrigin.Begin);
 			// UPDATE THE QUEUE TO INDICATES THE ITEM IS NOW READ ::= true
 			bw.Write(true);
 			// CLOSE RESOURCES
 			bw.Close();
 			fs.Close();
 			// RETURN THE FORTUNE TO DISPLAY
-			return iType;
+			return iNext;
 		}
 		#endregion
 	}
