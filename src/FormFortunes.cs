@@ -671,8 +671,7 @@ namespace zxFortunes
 						{
 							// Scanning is byte-wise, so the offsets are byte positions. Multi-byte
 							// text still splits correctly only because '%' is a single byte.
-							int idx = ffs.ReadByte();
-							char c = (char) idx;
+							char c = (char) ffs.ReadByte();
 							if(c=='%')
 							{
 								// IF IS A FORTUNE, APPEND THE CORRESPONDING INDEXES AND INCREASE THE CONTADOR
@@ -929,7 +928,6 @@ namespace zxFortunes
 				System.IO.StreamWriter writeOn = new System.IO.StreamWriter(signaturesFile,false,etext);
 				if(m_headerEmail != null && m_headerEmail != "")
 				{
-					tbytes = new byte[m_headerEmail.Length];
 					tbytes = etext.GetBytes(m_headerEmail);
 					// The header is marked with "#DEBUT#". The footer is set off by the same 0x02
 					// 0x01 pair that stands for CR LF.
@@ -937,7 +935,6 @@ namespace zxFortunes
 					this.ConvertToMesNewsFormat(writeOn,tbytes);
 					writeOn.Write("\r\n");
 				}
-				tbytes = new byte[richTextBox.Text.Length];
 				tbytes = etext.GetBytes(richTextBox.Text);
 				this.ConvertToMesNewsFormat(writeOn,tbytes);
 				if(m_footerEmail != null && m_footerEmail != "")
@@ -1141,9 +1138,8 @@ namespace zxFortunes
 			// GO TO THE CHOOSEN ITEM
 			fs.Seek(iNext,System.IO.SeekOrigin.Begin);
 			// LOOK FOR THE FIRST NOT-USED VALUE
-			bool used;
 			// SEARCH THE NEXT FORTUNE NOT-READ
-			while(used = br.ReadBoolean())
+			while(br.ReadBoolean())
 			{
 				// BECAUE IS A QUEUE, INDEX IS INCREMENTED *IN CIRCULAR MODE*
 				iNext++;
