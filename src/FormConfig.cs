@@ -45,7 +45,7 @@ namespace zxFortunes
 		private System.Windows.Forms.CheckBox ckbDelete;
 		private System.Windows.Forms.Button btnSelectEmailSign;
 		private System.Windows.Forms.RadioButton rbCloseAndProgram;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblTimerUnit;
 		private System.Windows.Forms.CheckBox ckbOperaMail;
 		private System.Windows.Forms.CheckBox ckbOnlyOne;
 		private System.Windows.Forms.GroupBox gbCodification;
@@ -141,7 +141,7 @@ namespace zxFortunes
 			this.tabPageExtras = new System.Windows.Forms.TabPage();
 			this.ckbOnlyOne = new System.Windows.Forms.CheckBox();
 			this.gbWhenClose = new System.Windows.Forms.GroupBox();
-			this.label1 = new System.Windows.Forms.Label();
+			this.lblTimerUnit = new System.Windows.Forms.Label();
 			this.lblTimer = new System.Windows.Forms.Label();
 			this.numericUpDown = new System.Windows.Forms.NumericUpDown();
 			this.rbIconbox = new System.Windows.Forms.RadioButton();
@@ -487,7 +487,7 @@ namespace zxFortunes
 			// 
 			// gbWhenClose
 			// 
-			this.gbWhenClose.Controls.Add(this.label1);
+			this.gbWhenClose.Controls.Add(this.lblTimerUnit);
 			this.gbWhenClose.Controls.Add(this.lblTimer);
 			this.gbWhenClose.Controls.Add(this.numericUpDown);
 			this.gbWhenClose.Controls.Add(this.rbIconbox);
@@ -502,14 +502,14 @@ namespace zxFortunes
 			this.gbWhenClose.TabStop = false;
 			this.gbWhenClose.Text = "When close ...";
 			// 
-			// label1
+			// lblTimerUnit
 			// 
-			this.label1.AutoSize = true;
-			this.label1.Location = new System.Drawing.Point(136, 144);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(43, 13);
-			this.label1.TabIndex = 6;
-			this.label1.Text = "minutes";
+			this.lblTimerUnit.AutoSize = true;
+			this.lblTimerUnit.Location = new System.Drawing.Point(136, 144);
+			this.lblTimerUnit.Name = "lblTimerUnit";
+			this.lblTimerUnit.Size = new System.Drawing.Size(43, 13);
+			this.lblTimerUnit.TabIndex = 6;
+			this.lblTimerUnit.Text = "minutes";
 			// 
 			// lblTimer
 			// 
@@ -932,9 +932,9 @@ namespace zxFortunes
 			// With this option the interval is read as days, so the unit label is switched to
 			// match.
 			if(rbCloseAndProgram.Checked)
-				label1.Text = "days";
+				lblTimerUnit.Text = "days";
 			else
-				label1.Text = "minutes";
+				lblTimerUnit.Text = "minutes";
 		}
 
 	}

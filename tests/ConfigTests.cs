@@ -62,7 +62,7 @@ namespace zxFortunes.Tests
 			foreach(HowToClose style in new[] { HowToClose.CloseToProgramTask, HowToClose.CloseToIconbox, HowToClose.CloseToMinimize, HowToClose.CloseToQuit })
 			{
 				config.SetTimerPanel(true, false, style, 5, true);
-				Assert.Equal(style == HowToClose.CloseToProgramTask ? "days" : "minutes", Find<Label>(config, "label1").Text);
+				Assert.Equal(style == HowToClose.CloseToProgramTask ? "days" : "minutes", Find<Label>(config, "lblTimerUnit").Text);
 				config.GetTimerPanel(ref timer, ref tooltip, ref howClose, ref minutes, ref onlyOne);
 				Assert.Equal(style, howClose);
 			}
